@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+
+namespace CardDatabase.DataAccess.Comparers
+{
+	/// <summary>
+	/// Orders rows by CardVariant first, so all standard cards precede any other variant, then by
+	/// card ID.
+	/// </summary>
+	public class CardVariantComparer : IComparer<CardDataRow>
+	{
+		private readonly CardIdComparer cardIdComparer = new CardIdComparer();
+
+		public int Compare(CardDataRow x, CardDataRow y)
+		{
+			int xVarianceComparison = x.CardVariant.CompareTo(y.CardVariant);
+			if (xVarianceComparison != 0)
+				return xVarianceComparison;
+
+			return cardIdComparer.Compare(x.CardID, y.CardID);
+		}
+	}
+}
