@@ -119,11 +119,16 @@ namespace CardDatabase.DataAccess
             return cardName;
         }
         /// <summary>
-        /// Unlike the attack-text pipeline, this has no null guard and does not rewrite BREAK, and
-        /// its result is trimmed.
+        /// Null in gives null out, as in the attack-text pipeline; unlike that pipeline, this does
+        /// not rewrite BREAK, and its result is trimmed.
         /// </summary>
         public string TransformRainierRichTextForAttackName(string rawAttackNameText)
         {
+            if (rawAttackNameText == null)
+            {
+                return null;
+            }
+
             var attackName = rawAttackNameText;
             attackName = StripComputerSearchMarkupTags(attackName);
             // EX and GX are rewritten before "{ex}" so the lowercase attack marker keeps its own

@@ -85,7 +85,7 @@ namespace CardDatabase.DataAccess
             if (cardDataRow != null)
             {
                 // The time provider affects only the first creation; cached hits ignore it.
-                var cardData = new CardDataRow(cardDataRow, CardSetID, rarityManifest, userCurrentTimeProvider: userCurrentTimeProvider);
+                var cardData = new CardDataRow(cardDataRow, CardSetID, rarityManifest, timeTravelOffsetRetriever: userCurrentTimeProvider);
                 cachedCardDataRows.TryAdd(cardId, cardData);
                 return cardData;
             }

@@ -6,8 +6,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CardLib.Interfaces;
-using CommunityCardLists.CardData.Interfaces;
 
 namespace CardDatabase.DataAccess
 {

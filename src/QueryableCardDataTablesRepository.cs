@@ -7,8 +7,6 @@
  * shared query cache first and add to it only when cacheResults is true.
  */
 using System.Collections.Concurrent;
-using CardLib.Interfaces;
-using CommunityCardLists.CardData.Interfaces;
 using System.Linq;
 using System.Data;
 using System.Threading;

@@ -1,0 +1,7 @@
+namespace CardDatabase.DataAccess.CardFormat
+{
+    public interface ICardFormatBitArrayFlagsBuilder
+    {
+        ICardFormatFlags Build(string cardFormatString);
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace CardDatabase.DataAccess.CardFormat
+{
+    public interface ICardFormatDefinitionsProvider
+    {
+        IEnumerable<CardFormatDefinition> GetCardFormatDefinitions();
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace CardDatabase.DataAccess.Comparers
+{
+    /// <summary>
+    /// Orders card ID strings.
+    /// </summary>
+    public interface ICardIdComparer : IComparer<string>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace CardDatabase.DataAccess.Comparers
+{
+    public interface IOrderedSeriesNamesProvider
+    {
+        IEnumerable<string> GetSeriesNames();
+    }
+}

@@ -1,0 +1,9 @@
+namespace CardDatabase.DataAccess
+{
+    public enum GeneralCardType
+    {
+        Pokemon,
+        Trainer,
+        Energy,
+    }
+}

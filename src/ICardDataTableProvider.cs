@@ -1,0 +1,7 @@
+namespace CardDatabase.DataAccess
+{
+    public interface ICardDataTableProvider
+    {
+        CardDataTable GetCardDataTable();
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace CardDatabase.DataAccess
+{
+    public interface ICardDataTablesProvider
+    {
+        IEnumerable<CardDataTable> GetCardDataTables();
+    }
+}

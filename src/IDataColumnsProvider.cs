@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using System.Data;
+
+namespace CardDatabase.DataAccess
+{
+    public interface IDataColumnsProvider
+    {
+        IEnumerable<DataColumn> GetDataColumns(string languageCode);
+    }
+}

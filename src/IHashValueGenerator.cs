@@ -1,0 +1,7 @@
+namespace CardDatabase.DataAccess
+{
+    public interface IHashValueGenerator
+    {
+        int GenerateHashValue(string sourceString);
+    }
+}

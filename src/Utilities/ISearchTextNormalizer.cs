@@ -1,0 +1,7 @@
+namespace CardDatabase.DataAccess.Utilities
+{
+    public interface ISearchTextNormalizer
+    {
+        string Normalize(string text);
+    }
+}
