@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using CardDatabase.DataAccess;
 using Xunit;
 
@@ -7,6 +8,23 @@ namespace CardDatabase.DataAccess.Tests
 {
     public class CardFileTests
     {
+        [Fact]
+        public void SchemaAddsLocalizedColumnsOnlyForOtherLanguages()
+        {
+            var provider = new NecessaryDataColumnsProvider();
+            string[] english = provider.GetDataColumns("EN").Select(column => column.ColumnName).ToArray();
+            string[] french = provider.GetDataColumns("fr").Select(column => column.ColumnName).ToArray();
+
+            Assert.Equal(english.Length, english.Distinct().Count());
+            Assert.DoesNotContain(english, name => name.StartsWith("FR "));
+            Assert.Equal(new[]
+            {
+                "FR Card Name", "FR Attack Name", "FR Attack Name 2", "FR Attack Name 3", "FR Attack Name 4",
+                "FR Attack Text", "FR Attack Text 2", "FR Attack Text 3", "FR Attack Text 4",
+            }, french.Except(english));
+            Assert.Equal(english.Length + 9, french.Length);
+        }
+
         [Fact]
         public void TableWrittenToFileReadsBackWithNameTypesValuesAndNulls()
         {
