@@ -1,7 +1,7 @@
 /*
  * The ".bytes" card-table file format: the table's own XML with its schema (name, columns and
  * their types, rows), compressed by BufferedRealtimeCompressionEngine. A null cell is left out of
- * the XML and reads back as null, or as its column's default value where the column has one.
+ * the XML and reads back as null.
  */
 using System.Data;
 using System.IO;

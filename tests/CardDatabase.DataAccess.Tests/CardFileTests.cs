@@ -29,7 +29,7 @@ namespace CardDatabase.DataAccess.Tests
         public void TableWrittenToFileReadsBackWithNameTypesValuesAndNulls()
         {
             DataTable table = CardTables.New();
-            CardTables.Add(table, "sv1_7", "0", ("HP", 70), ("EN Attack Name", "Tackle"), ("variant", 1u), ("category", (byte)2));
+            CardTables.Add(table, "sv1_7", "0", ("HP", 70), ("EN Attack Name", "Tackle"), ("variant", 1u), ("category", (byte)2), ("longFormID", DBNull.Value));
             string path = CardTables.Save(table, CardTables.NewFolder());
 
             CardDataTable read = new BytesCardDataTableProvider(path, new NullRarityManifest()).GetCardDataTable();
@@ -47,6 +47,8 @@ namespace CardDatabase.DataAccess.Tests
             Assert.Equal((byte)2, row["category"]);
             Assert.Equal(DBNull.Value, row["EN Attack Name 2"]);
             Assert.Equal(DBNull.Value, row["attackID0"]);
+            Assert.Equal(DBNull.Value, row["longFormID"]);
+            Assert.Equal(string.Empty, row["LocalizedCardName"]);
             CardDataRow card = read.GetCardDataRowById("sv1_7");
             Assert.Equal("Tackle", card.GetEnglishActionName(0));
             Assert.Equal(7, card.CardNumber);
