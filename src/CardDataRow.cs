@@ -1027,12 +1027,12 @@ namespace CardDatabase.DataAccess
         /// <returns>The requested action text.</returns>
         public string GetLocalizedRichTextActionText(int actionIndex, string languageCode)
         {
-            // All four slots are transformed on the first call, using the language passed at that
-            // time. Later calls with another language code get the cached texts from that first
-            // call.
-            if (this.GetCacheItem().RichTextEncodedActionTexts == null)
+            // All four slots are transformed together and cached for the language passed; a call
+            // with another language code transforms them again for that language.
+            if (this.GetCacheItem().RichTextEncodedActionTexts == null || this.GetCacheItem().RichTextEncodedActionTextsLanguageCode != languageCode)
             {
                 this.GetCacheItem().RichTextEncodedActionTexts = new string[4];
+                this.GetCacheItem().RichTextEncodedActionTextsLanguageCode = languageCode;
                 string[] actionTexts = this.GetCacheItem().RichTextEncodedActionTexts;
                 for (int idx = 0; idx < 4; idx++)
                 {
@@ -1052,10 +1052,11 @@ namespace CardDatabase.DataAccess
         public string GetLocalizedRichTextActionName(int actionIndex, string languageCode)
         {
             // Action names are built in the same way as the texts. They are cached for all four
-            // slots with the first call's language, and actionIndex must be 0 to 3.
-            if (this.GetCacheItem().RichTextEncodedActionNames == null)
+            // slots with the last call's language, and actionIndex must be 0 to 3.
+            if (this.GetCacheItem().RichTextEncodedActionNames == null || this.GetCacheItem().RichTextEncodedActionNamesLanguageCode != languageCode)
             {
                 this.GetCacheItem().RichTextEncodedActionNames = new string[4];
+                this.GetCacheItem().RichTextEncodedActionNamesLanguageCode = languageCode;
                 string[] actionNames = this.GetCacheItem().RichTextEncodedActionNames;
                 for (int idx = 0; idx < 4; idx++)
                 {

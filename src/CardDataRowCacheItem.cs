@@ -29,7 +29,9 @@ namespace CardDatabase.DataAccess
         internal GeneralCardType? GeneralCardType;
         internal string RichTextEncodedLocalizedCardName;
         internal string[] RichTextEncodedActionNames;
+        internal string RichTextEncodedActionNamesLanguageCode;
         internal string[] RichTextEncodedActionTexts;
+        internal string RichTextEncodedActionTextsLanguageCode;
         internal int? ClientRaritySortOrder;
         internal bool? IsFoil;
         internal CardSet CardSet;

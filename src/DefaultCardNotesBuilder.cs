@@ -1,6 +1,7 @@
 #nullable enable
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using CardDatabase.DataAccess.CardFormat;
@@ -298,9 +299,9 @@ namespace CardDatabase.DataAccess
 
         private string GetDateOnlyString(string sourceDateString)
         {
-            // Parses with the current culture and throws on a null or unparsable date; the output
-            // is month/day/year, e.g. "2021-03-19" becomes "03/19/2021".
-            return DateTime.Parse(sourceDateString).ToString("MM/dd/yyyy");
+            // Parses with the invariant culture and throws on a null or unparsable date; the output
+            // is month/day/year with slashes, e.g. "2021-03-19" becomes "03/19/2021".
+            return DateTime.Parse(sourceDateString, CultureInfo.InvariantCulture).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
         }
 
         /// <summary>

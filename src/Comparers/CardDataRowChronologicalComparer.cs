@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace CardDatabase.DataAccess.Comparers
 {
@@ -135,12 +136,12 @@ namespace CardDatabase.DataAccess.Comparers
 		}
 
 		/// <summary>
-		/// Uses the current culture, so the same string can parse differently on another machine.
+		/// Uses the invariant culture, so the same string parses the same on every machine.
 		/// </summary>
 		private DateTime ParseReleaseDate(string releaseDateString)
 		{
-			// Culture-sensitive parse; dates that cannot be parsed sort first
-			if (DateTime.TryParse(releaseDateString, out DateTime date))
+			// Dates that cannot be parsed sort first
+			if (DateTime.TryParse(releaseDateString, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime date))
 			{
 				return date;
 			}

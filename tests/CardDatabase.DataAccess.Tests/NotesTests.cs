@@ -1,3 +1,4 @@
+using System.Globalization;
 using CardDatabase.DataAccess;
 using Xunit;
 
@@ -57,6 +58,21 @@ namespace CardDatabase.DataAccess.Tests
             Assert.Equal(
                 "Basic {W} Energy\nBasic Energy\nFormat Flags: Basic Energy\n\narchetypeID: 0\nRelease Date: 03/31/2023\n",
                 CardTables.Card("e", ("EN Card Name", "Basic {W} Energy")).CardNotes);
+        }
+
+        [Fact]
+        public void ReleaseDateIsMonthDayYearWithSlashesInEveryCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.EndsWith("Release Date: 03/31/2023\n", Trainer().CardNotes);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using CardDatabase.DataAccess;
 using CardDatabase.DataAccess.Comparers;
@@ -111,6 +112,22 @@ namespace CardDatabase.DataAccess.Tests
             Assert.True(comparer.Compare(Card("sv2_EN", "sv2_1", ("Release Date", "2024-01-01")), regular) > 0);
             Assert.True(comparer.Compare(regular, pokeBall) < 0);
             Assert.Equal(0, comparer.Compare(regular, regular));
+        }
+
+        [Fact]
+        public void ChronologicalComparerReadsReleaseDatesAlikeInEveryCulture()
+        {
+            var comparer = new CardDataRowChronologicalComparer(new SnapshotSortOrderProvider());
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.True(comparer.Compare(Card("sv1_EN", "sv1_1", ("Release Date", "03/31/2023")), Card("sv2_EN", "sv2_1", ("Release Date", "02/01/2023"))) > 0);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         private sealed class VariantData : ICardVariantComparisonDataProvider

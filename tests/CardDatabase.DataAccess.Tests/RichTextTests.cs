@@ -1,3 +1,4 @@
+using System.Data;
 using CardDatabase.DataAccess;
 using CardDatabase.DataAccess.CardFormat;
 using Xunit;
@@ -47,6 +48,21 @@ namespace CardDatabase.DataAccess.Tests
         {
             Assert.Equal("Blast <sprite name=\"fire\" tint=1>", Transformer.TransformRainierRichTextForAttackName(" <em>Blast</em> {R} "));
             Assert.Null(Transformer.TransformRainierRichTextForAttackName(null));
+        }
+
+        [Fact]
+        public void AttackTextsAndNamesFollowTheLanguageOfEachCall()
+        {
+            DataTable table = CardTables.New("sv1_FR");
+            DataRow row = CardTables.Add(table, "sv1_1", "0",
+                ("EN Attack Name", "Blast"), ("FR Attack Name", "Explosion"),
+                ("EN Attack Text", "Draw 2 cards."), ("FR Attack Text", "Piochez 2 cartes."));
+            CardDataRow card = new CardDataRowFactory(new NullRarityManifest()).Create(row);
+
+            Assert.Equal("Draw 2 cards.", card.GetLocalizedRichTextActionText(0, "EN"));
+            Assert.Equal("Piochez 2 cartes.", card.GetLocalizedRichTextActionText(0, "FR"));
+            Assert.Equal("Blast", card.GetLocalizedRichTextActionName(0, "EN"));
+            Assert.Equal("Explosion", card.GetLocalizedRichTextActionName(0, "FR"));
         }
     }
 }
