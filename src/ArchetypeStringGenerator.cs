@@ -133,8 +133,8 @@ namespace CardDatabase.DataAccess
 			}
 
 			// Does its effect state the type of Energy Card the user will be attaching?
-			string secondAttackDescription = archetypeStringSource.AttackDescriptions[0];
-			if (SpecifiesBasicEnergyAttachment(secondAttackDescription))
+			string firstAttackDescription = archetypeStringSource.AttackDescriptions[0];
+			if (SpecifiesBasicEnergyAttachment(firstAttackDescription))
 			{
 				return BasicEnergyVersionString;
 			}

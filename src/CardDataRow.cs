@@ -308,9 +308,9 @@ namespace CardDatabase.DataAccess
                 }
                 else
                 {
-                    ICardFormatFlags scratch = this.cardFormatFlagsBuilder.Build(this.CardFormatString);
-                    GetCacheItem().CardFormatFlags = scratch;
-                    return scratch;
+                    ICardFormatFlags cardFormatFlags = this.cardFormatFlagsBuilder.Build(this.CardFormatString);
+                    GetCacheItem().CardFormatFlags = cardFormatFlags;
+                    return cardFormatFlags;
                 }
             }
         }
@@ -1143,9 +1143,9 @@ namespace CardDatabase.DataAccess
 
             // The series ID is lowercased, so "SV1" is stored as "sv". The ordinal keeps its
             // original case.
-            string setIdPortion = match.Groups["seriesId"].Value.ToLower();
+            string seriesIdPortion = match.Groups["seriesId"].Value.ToLower();
             string ordinalPortion = match.Groups["seriesOrdinal"].Value;
-            return (setIdPortion, ordinalPortion);
+            return (seriesIdPortion, ordinalPortion);
         }
 
         /// <summary>

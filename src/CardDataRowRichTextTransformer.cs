@@ -232,9 +232,9 @@ namespace CardDatabase.DataAccess
         {
             // Optional italic tags, dashes and braces around GX or EX are all consumed, so a match
             // like "-{GX}." becomes " <sprite…>." with each dash turned into a space.
-            const string rawCardNameGXPattern = @"((<i>)?(?<leadingChar>-?)(<i>)?{?(?<exorgx>GX|EX)}?(?<punctuationMark>(\.|,)?)(?<trailingChar>-?)(</i>)?)";
+            const string rawAttackGxOrExPattern = @"((<i>)?(?<leadingChar>-?)(<i>)?{?(?<exorgx>GX|EX)}?(?<punctuationMark>(\.|,)?)(?<trailingChar>-?)(</i>)?)";
 
-            string afterCardNames = Regex.Replace(richText, rawCardNameGXPattern, (match) => ProcessGxOrExAttackMatch(match));
+            string afterCardNames = Regex.Replace(richText, rawAttackGxOrExPattern, (match) => ProcessGxOrExAttackMatch(match));
             return afterCardNames;
         }
 

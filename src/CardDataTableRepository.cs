@@ -36,8 +36,8 @@ namespace CardDatabase.DataAccess
             }
 
 
-            var resultCards = cardDataTable.Select(query);
-            var dataRows = resultCards
+            var dataRows = cardDataTable.Select(query);
+            var resultCards = dataRows
                 .Where(dataRow => !string.IsNullOrWhiteSpace(dataRow["EN Card #"] as string))
                 .Select(dataRow => new CardDataRow(dataRow, cardDataTable.CardSetID, rarityManifest));
 
@@ -45,9 +45,9 @@ namespace CardDatabase.DataAccess
             {
                 // Add throws if the same query is added twice. A prior ContainsKey hit returns
                 // early, so that cannot happen on a single thread.
-                queryCache.Add(query, dataRows);
+                queryCache.Add(query, resultCards);
             }
-            return dataRows;
+            return resultCards;
         }
     }
 }

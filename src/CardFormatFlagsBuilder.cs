@@ -32,10 +32,10 @@ namespace CardDatabase.DataAccess
 
             // A HashSet drops repeated characters, so "AA" yields the same flags as "A".
             var cardFormatBitFlags = new HashSet<FormatFlag>();
-            foreach (char rarityAbbreviation in formatString)
+            foreach (char formatChar in formatString)
             {
-                var bitIndex = (FormatFlag)cardFormatManifest.GetBitIndex(rarityAbbreviation);
-                cardFormatBitFlags.Add(bitIndex);
+                var formatFlag = (FormatFlag)cardFormatManifest.GetBitIndex(formatChar);
+                cardFormatBitFlags.Add(formatFlag);
             }
             return new CardFormatFlags(cardFormatBitFlags.ToArray(), cardFormatManifest);
         }

@@ -41,8 +41,8 @@ namespace CardDatabase.DataAccess
             {
                 return cardInSetInfo;
             }
-            var newcardInSetInfo = new CardInSetInfo(cardId);
-            cachedCardInSetInfos.Add(cardId, newcardInSetInfo);
+            var newCardInSetInfo = new CardInSetInfo(cardId);
+            cachedCardInSetInfos.Add(cardId, newCardInSetInfo);
             return cachedCardInSetInfos[cardId];
         }
 

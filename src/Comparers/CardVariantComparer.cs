@@ -12,9 +12,9 @@ namespace CardDatabase.DataAccess.Comparers
 
 		public int Compare(CardDataRow x, CardDataRow y)
 		{
-			int xVarianceComparison = x.CardVariant.CompareTo(y.CardVariant);
-			if (xVarianceComparison != 0)
-				return xVarianceComparison;
+			int variantComparison = x.CardVariant.CompareTo(y.CardVariant);
+			if (variantComparison != 0)
+				return variantComparison;
 
 			return cardIdComparer.Compare(x.CardID, y.CardID);
 		}

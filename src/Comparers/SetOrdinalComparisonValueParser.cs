@@ -59,7 +59,7 @@ namespace CardDatabase.DataAccess.Comparers
                 return comparisonValue;
             }
 
-	        float precedingNumericPartValue = 0f;
+	        float alphaSuffixValue = 0f;
             var matchResult = setOrdinalMatcher.Match(setOrdinal);
             if (!matchResult.Success)
             {
@@ -81,10 +81,10 @@ namespace CardDatabase.DataAccess.Comparers
             {
                 // The lower-cased letter's code divided by 255 stays under 1. So "9A" gives 9 +
                 // 97/255 ≈ 9.38, which falls between 9 and 10.
-                precedingNumericPartValue = alphaSuffix.ToLower()[0] / (float)0xFF;
+                alphaSuffixValue = alphaSuffix.ToLower()[0] / (float)0xFF;
             }
 
-            comparisonValue = ordinalNumber + precedingNumericPartValue;
+            comparisonValue = ordinalNumber + alphaSuffixValue;
             // TryAdd keeps whichever value a concurrent caller stored first; every caller computes
             // the same number for the same input.
             setOrdinalComparisonValuesCache.TryAdd(setOrdinal, comparisonValue);

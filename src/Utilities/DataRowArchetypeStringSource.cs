@@ -63,9 +63,9 @@ namespace CardDatabase.DataAccess.Utilities
 				string[] attackNames = new string[4];
 
 				// Get action names.
-				for (int damageNum = 0; damageNum < 4; damageNum++)
+				for (int attackNum = 0; attackNum < 4; attackNum++)
 				{
-					attackNames[damageNum] = _dataRow[CardColumnNames.EnglishActionName(damageNum)] as string ?? string.Empty;
+					attackNames[attackNum] = _dataRow[CardColumnNames.EnglishActionName(attackNum)] as string ?? string.Empty;
 				}
 
 				return attackNames;
