@@ -392,19 +392,19 @@ namespace CardDatabase.DataAccess
 
         private string ReplaceVSTARInCardNameWithSpriteTag(string richText)
         {
-            return richText?.Replace("-VSTAR", " <sprite name=\"vStar\">")
+            return richText?.Replace("-VSTAR", $" {VSTAREnglishCardNameSpriteTag}")
                 .Replace("VSTAR", VSTAREnglishCardNameSpriteTag)
-                .Replace("-V ASTRO", " <sprite name=\"vStar_IT\">")
+                .Replace("-V ASTRO", $" {VSTARItalianCardNameSpriteTag}")
                 .Replace("V ASTRO", VSTARItalianCardNameSpriteTag)
                 .Replace("V-ASTRO", VSTARBrazilianPortugueseCardNameSpriteTag);
         }
 
         private string ReplaceVUNIONInCardNameWithSpriteTag(string richText)
         {
-            return richText?.Replace("-V-UNION", " <sprite name=\"vUnion\">")
+            return richText?.Replace("-V-UNION", $" {VUNIONEnglishCardNameSpriteTag}")
                 .Replace("V-UNION", VUNIONEnglishCardNameSpriteTag)
                 .Replace("V-UNIÓN", VUNIONSpanishCardNameSpriteTag)
-                .Replace("-V UNIONE", " <sprite name=\"vUnion_IT\">")
+                .Replace("-V UNIONE", $" {VUNIONItalianCardNameSpriteTag}")
                 .Replace("V-UNIÃO", VUNIONBrazilianPortugueseCardNameSpriteTag);
         }
 

@@ -119,7 +119,7 @@ namespace CardDatabase.DataAccess
 
             yield return new DataColumn("Group ID", typeof(string)) { DefaultValue = string.Empty };
             yield return new DataColumn("Craftable", typeof(bool)) { DefaultValue = false };
-            yield return new DataColumn("CraftableDateUnixTime", typeof(long)) { DefaultValue = 253402300799L };
+            yield return new DataColumn("CraftableDateUnixTime", typeof(long)) { DefaultValue = UnixTimeConstants.DateTimeMaxValueInUnixTime };
 
             // Action type and id columns are ints with no default, so unused slots stay DBNull.
             yield return new DataColumn(CardColumnNames.ActionType(0), typeof(int));
