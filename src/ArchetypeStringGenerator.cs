@@ -77,8 +77,7 @@ namespace CardDatabase.DataAccess
 			var exceptionalDifferentiatingData = GetExceptionalDifferentiatingStringData(archetypeStringSource);
 			enrichedProperties.Append(exceptionalDifferentiatingData);
 
-			string uniqueArchetypeString = enrichedProperties.ToString();
-			return uniqueArchetypeString;
+			return enrichedProperties.ToString();
 		}
 
 		private string GetSanitizedWeaknessAmount(string originalValue)
@@ -97,8 +96,7 @@ namespace CardDatabase.DataAccess
 			// Anything that is not a string, including null, counts as empty damage.
 			string originalValueAsString = originalValue as string ?? string.Empty;
 			// Unlike weakness, the multiplier is kept and only normalized to ASCII "x".
-			string sanitizedValue = originalValueAsString.Replace("×", "x");
-			return sanitizedValue;
+			return originalValueAsString.Replace("×", "x");
 		}
 
 		private string GetExceptionalDifferentiatingStringData(IArchetypeStringSource archetypeStringSource)

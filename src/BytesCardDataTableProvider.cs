@@ -44,8 +44,7 @@ namespace CardDatabase.DataAccess
                 sb.AppendLine($"Duplicate card IDs found in table {dataTable.TableName}:");
                 foreach (var duplicate in duplicatesWithCounts)
                     sb.AppendLine($"{duplicate.cardId} is found {duplicate.count} times.");
-                var msg = sb.ToString();
-                throw new ArgumentException(msg, ex);
+                throw new ArgumentException(sb.ToString(), ex);
             }
 
             return new CardDataTable(dataTable, this.rarityManifest);

@@ -696,8 +696,7 @@ namespace CardDatabase.DataAccess
         {
             get
             {
-                CardVariant variantVal = (CardVariant)Convert.ToUInt32(sourceDataRow["variant"]);
-                return variantVal;
+                return (CardVariant)Convert.ToUInt32(sourceDataRow["variant"]);
             }
         }
 
@@ -1117,18 +1116,14 @@ namespace CardDatabase.DataAccess
         public string GetArchetypeString()
         {
             // A new generator is created on every call, so nothing is reused between cards.
-            ArchetypeStringGenerator sg = new ArchetypeStringGenerator();
-            string name = sg.GenerateUniqueArchetypeString(this);
-            return name;
+            return new ArchetypeStringGenerator().GenerateUniqueArchetypeString(this);
         }
 
         private string GetLanguageCodeFromSourceDataRow(DataRow dataRow)
         {
             // Language code is the last element after the _ in the table name
-            string s = dataRow.Table.TableName;
             // A table named "Cards_FR" gives "FR". A name without an underscore is returned whole.
-            string langCode = s.Split('_').Last();
-            return langCode;
+            return dataRow.Table.TableName.Split('_').Last();
         }
 
         private static (string seriesId, string seriesOrdinal) GetSeriesNameAndOrdinal(string cardSetId)

@@ -55,8 +55,7 @@ namespace CardDatabase.DataAccess
         /// </summary>
         private static string ExtractCardSetIDFromTableName(DataRow sourceDataRow)
         {
-            var derivedCardSetIDFromTableName = sourceDataRow.Table.TableName;
-            return derivedCardSetIDFromTableName.Split('_').First();
+            return sourceDataRow.Table.TableName.Split('_').First();
         }
     }
 }

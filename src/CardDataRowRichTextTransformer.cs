@@ -234,17 +234,14 @@ namespace CardDatabase.DataAccess
             // like "-{GX}." becomes " <sprite…>." with each dash turned into a space.
             const string rawAttackGxOrExPattern = @"((<i>)?(?<leadingChar>-?)(<i>)?{?(?<exorgx>GX|EX)}?(?<punctuationMark>(\.|,)?)(?<trailingChar>-?)(</i>)?)";
 
-            string afterCardNames = Regex.Replace(richText, rawAttackGxOrExPattern, (match) => ProcessGxOrExAttackMatch(match));
-            return afterCardNames;
+            return Regex.Replace(richText, rawAttackGxOrExPattern, (match) => ProcessGxOrExAttackMatch(match));
         }
 
         public string ReplaceExLowerInAttackWithSpriteTag(string attackNameOrText)
         {
             // Throws on null input; both callers reach this only with a non-null string.
-            var updatedText = attackNameOrText.Replace("{ex}",
+            return attackNameOrText.Replace("{ex}",
             "<sprite name=\"ex_lower_atk\" tint=1>");
-
-            return updatedText;
         }
 
         private string ProcessGxOrExAttackMatch(Match match)
@@ -256,8 +253,7 @@ namespace CardDatabase.DataAccess
 
             // EX uses the "ex_small" sprite and GX uses "gx_atk".
             string spriteSizeString = isGxOrEx == "ex" ? "small" : "atk";
-            var replaced = $"{(leadingDash ? " " : string.Empty)}<sprite name=\"{isGxOrEx.ToLower()}_{spriteSizeString}\" tint=1>{punctuationCharacter}{(trailingDash ? " " : string.Empty)}";
-            return replaced;
+            return $"{(leadingDash ? " " : string.Empty)}<sprite name=\"{isGxOrEx.ToLower()}_{spriteSizeString}\" tint=1>{punctuationCharacter}{(trailingDash ? " " : string.Empty)}";
         }
 
         /// <summary>
@@ -342,9 +338,7 @@ namespace CardDatabase.DataAccess
             // Case-sensitive, so only uppercase EX is rewritten. Any uppercase "EX" inside a word
             // also matches.
             const string rawCardNameExPattern = @"((<i>)?(?<leadingChar>-?)(<i>)?{?(?<ex>EX)}?(?<trailingChar>-?)(</i>)?)";
-            string afterCardNames = Regex.Replace(richText, rawCardNameExPattern, (match) => ProcessExCardNameMatch(match));
-
-            return afterCardNames;
+            return Regex.Replace(richText, rawCardNameExPattern, (match) => ProcessExCardNameMatch(match));
         }
 
         public string ReplaceExLowerInCardNameWithSpriteTag(string input, ICardFormatFlags formatFlags)
@@ -367,8 +361,7 @@ namespace CardDatabase.DataAccess
             bool leadingDash = match.Groups["leadingChar"].Value == "-";
             bool trailingDash = match.Groups["trailingChar"].Value == "-";
 
-            var replaced = $"{(leadingDash ? " " : string.Empty)}{ExInSpriteNameTag}{(trailingDash ? " " : string.Empty)}";
-            return replaced;
+            return $"{(leadingDash ? " " : string.Empty)}{ExInSpriteNameTag}{(trailingDash ? " " : string.Empty)}";
         }
 
         private string ReplacePrismStarInCardNameWithSpriteTag(string richText)
@@ -418,8 +411,7 @@ namespace CardDatabase.DataAccess
         private string ReplaceGxCardNameWithSpriteTags(string rawCardNameText, string gxSpriteTag)
         {
             const string rawCardNameGXPattern = @"((<i>)?(?<leadingChar>-?)(<i>)?{?(?<gx>GX)}?(?<trailingChar>-?)(</i>)?)";
-            string afterCardNames = Regex.Replace(rawCardNameText, rawCardNameGXPattern, (match) => ProcessGxCardNameMatch(match, gxSpriteTag));
-            return afterCardNames;
+            return Regex.Replace(rawCardNameText, rawCardNameGXPattern, (match) => ProcessGxCardNameMatch(match, gxSpriteTag));
         }
 
         private string ProcessGxCardNameMatch(Match match, string gxSpriteTag)
@@ -427,8 +419,7 @@ namespace CardDatabase.DataAccess
             bool leadingDash = match.Groups["leadingChar"].Value == "-";
             bool trailingDash = match.Groups["trailingChar"].Value == "-";
 
-            var replaced = $"{(leadingDash ? " " : string.Empty)}{gxSpriteTag}{(trailingDash ? " " : string.Empty)}";
-            return replaced;
+            return $"{(leadingDash ? " " : string.Empty)}{gxSpriteTag}{(trailingDash ? " " : string.Empty)}";
         }
 
         private bool IsTagTeamUltraBeastGX(ICardFormatFlags formatFlags)

@@ -15,8 +15,7 @@ namespace CardDatabase.DataAccess
             byte[] inputBytes = encoder.GetBytes(sourceString);
             using (MemoryStream inputStream = new MemoryStream(inputBytes))
             {
-                int hash = MurMurHash3.Hash(inputStream);
-                return hash;
+                return MurMurHash3.Hash(inputStream);
             }
         }
     }

@@ -146,14 +146,12 @@ namespace CardDatabase.DataAccess
         /// </summary>
         private List<(string, DataRow[])> GetQueriedDataRowsTuplesList(string query)
         {
-            var nTables = this.tablesLookup.Count;
-            var tupleList = new List<(string, DataRow[])>(nTables);
+            var tupleList = new List<(string, DataRow[])>(this.tablesLookup.Count);
 
             foreach (var setIDandTable in this.tablesLookup)
             {
                 DataRow[] selectedRows = setIDandTable.Value.Select(query);
-                (string, DataRow[]) foundSetIDandRows = (setIDandTable.Value.CardSetID, selectedRows);
-                tupleList.Add(foundSetIDandRows);
+                tupleList.Add((setIDandTable.Value.CardSetID, selectedRows));
             }
 
             return tupleList;

@@ -68,8 +68,7 @@ namespace CardDatabase.DataAccess.CardFormat
             // set or cached. A repeated character simply sets the same bit again.
             foreach (var formatChar in cardFormatString)
             {
-                var bitPosition = formatManifest.GetBitIndex(formatChar);
-                bitIndices.Add(bitPosition);
+                bitIndices.Add(formatManifest.GetBitIndex(formatChar));
             }
 
             foreach (int bitIndex in bitIndices)
