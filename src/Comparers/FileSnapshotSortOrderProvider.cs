@@ -1,7 +1,7 @@
 namespace CardDatabase.DataAccess.Comparers
 {
     /// <summary>
-    /// Placeholder sort-order provider.
+    /// Sort-order provider over the snapshot file embedded in the library.
     /// </summary>
     public sealed partial class FileSnapshotSortOrderProvider : ISortOrderProvider
     {
