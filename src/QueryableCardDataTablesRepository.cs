@@ -21,7 +21,7 @@ namespace CardDatabase.DataAccess
     /// </summary>
     public class QueryableCardDataTablesRepository : IQueryableCardDatabase
     {
-        private readonly ICardDataTablesProvider tables;
+        private readonly ICardDataTablesProvider tablesProvider;
         private readonly ConcurrentDictionary<string, CardDataTable> tablesLookup;
         /// <summary>
         /// Holds one lock per set id, with the same keys as tablesLookup; only the parallel query
@@ -42,13 +42,13 @@ namespace CardDatabase.DataAccess
 
         public QueryableCardDataTablesRepository(ICardDataTablesProvider tablesProvider, IRarityManifest rarityManifest = null, Func<DateTimeOffset> timeTravelOffsetRetriever = null)
         {
-            this.tables = tablesProvider ?? throw new ArgumentNullException(nameof(tablesProvider));
+            this.tablesProvider = tablesProvider ?? throw new ArgumentNullException(nameof(tablesProvider));
             this.queryCache = new ConcurrentDictionary<string, IReadOnlyCollection<CardDataRow>>(StringComparer.OrdinalIgnoreCase);
             this.rarityManifest = rarityManifest;
 
             this.timeTravelOffsetRetriever = timeTravelOffsetRetriever;
 
-            IEnumerable<CardDataTable> cardTables = tables.GetCardDataTables();
+            IEnumerable<CardDataTable> cardTables = this.tablesProvider.GetCardDataTables();
             // ToDictionary throws ArgumentException if two tables share a set id that differs only
             // by case, e.g. "ABC" and "abc".
             tablesLookup = new ConcurrentDictionary<string, CardDataTable>(cardTables.ToDictionary(key => key.CardSetID, value => value, StringComparer.OrdinalIgnoreCase), StringComparer.OrdinalIgnoreCase);
